@@ -2,7 +2,7 @@ using GTA;
 using System;
 using System.IO;
 using System.Windows.Input;
-using ValvoDor.Structs;
+using static ValvoDor.Structs;
 
 namespace ValvoDor
 {

@@ -12,7 +12,7 @@ namespace ValvoDor
         /// Does nothing while the active menu is disabled. With ms 3000, EndTick is the current
         /// tick plus 3000, so the text shows for about 3 seconds.
         /// </summary>
-        public static void PrintString(string text, int ms)
+        public static void PrintString(string text, int ms = 2500)
         {
             if (Globals.ActiveMenu.Enabled)
             {

@@ -3,8 +3,15 @@ using GTA.Math;
 
 namespace ValvoDor.MenuBase.Structs
 {
+    /// <summary>
+    /// One row of a submenu. Spacers, plain text rows and both scroller kinds share this type; the
+    /// scrollers are subclasses, reached through AsScroller and AsFloatScroller.
+    /// </summary>
     public class MenuEntry
     {
+        public int loadingspinnertype = 0;
+        public bool DrawLoadingSpinner = false;
+        public Action FooBarFunctionActionExample;
         public bool IsSpacer { get; set; }
         public int IterationTimeMin { get; set; }
         public int IterationFrameCountMin { get; set; }
@@ -52,8 +59,10 @@ namespace ValvoDor.MenuBase.Structs
         public MenuEntry()
         {
             IsSpacer = false;
-            IterationFrameCountMin = 1020;
-            IterationTimeMin = 60;
+            // Copied from settings once, at construction, so later settings changes reach only
+            // entries built afterwards.
+            IterationTimeMin = Globals.MainSetup.GetEntryByName("Settings", "ScrollSidewaysTickCountMin").Intvalue;
+            IterationFrameCountMin = Globals.MainSetup.GetEntryByName("Settings", "ScrollSidewaysIterationCountMin").Intvalue;
             IntTag = -1;
             InfoText = string.Empty;
             Text = "NO_TEXT";

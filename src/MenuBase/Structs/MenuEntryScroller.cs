@@ -3,6 +3,8 @@ using System;
 namespace ValvoDor.MenuBase.Structs
 {
     /// <summary>
+    /// A menu entry holding an integer between MinScroll and MaxScroll. OnScrollExecute may be
+    /// null, as it is for the appearance item.
     /// Integer counterpart of MenuEntryFloatScroller with a fixed step of 1. It wraps at both
     /// bounds and ignores sideways input unless MaxScroll is above 0.
     /// </summary>

@@ -196,7 +196,7 @@ namespace ValvoDor.MenuBase.Structs
         /// Takes maxScroll before MinScroll, while the MenuEntryScroller constructor takes min
         /// first.
         /// </summary>
-        public MenuEntryScroller AddTextItemScroller(string text, bool enabled, Action<MenuEntry> OnExecute, Action<MenuEntryScroller> OnScrollExecute, int maxScroll, int MinScroll, int defaultValue)
+        public MenuEntryScroller AddTextItemScroller(string text, bool enabled, Action<MenuEntry> OnExecute, Action<MenuEntryScroller> OnScrollExecute = null, int maxScroll = 0, int MinScroll = 0, int defaultValue = 0)
         {
             var entry = new MenuEntryScroller(MinScroll, maxScroll, defaultValue, OnScrollExecute);
             entry.OnSelect = OnExecute;
@@ -208,7 +208,7 @@ namespace ValvoDor.MenuBase.Structs
         /// <summary>
         /// Here too, max comes before min.
         /// </summary>
-        public MenuEntryFloatScroller AddTextItemFloatScroller(string text, bool enabled, Action<MenuEntry> OnExecute, Action<MenuEntryFloatScroller> OnScrollExecute, float max, float min, float inc, float defaultValue)
+        public MenuEntryFloatScroller AddTextItemFloatScroller(string text, bool enabled, Action<MenuEntry> OnExecute, Action<MenuEntryFloatScroller> OnScrollExecute, float max, float min, float inc, float defaultValue = 0)
         {
             var entry = new MenuEntryFloatScroller(min, max, inc, defaultValue, OnScrollExecute);
             entry.Text = text;
@@ -886,7 +886,7 @@ namespace ValvoDor.MenuBase.Structs
             Utils.DrawRect((Position.X + 151 + (AddWidth / 2)), (Position.Y + 20), 292 + AddWidth, 26.5f, MenuTitleBarColor);
             // SetUpTextDraw and the positioning call below act as a pair for each text element
             // here; keep them together and in this order.
-            Utils.SetUpTextDraw(MenuTitle, 15, 0.4f, 0.468f, MenuTitleTextColor);
+            Utils.SetUpTextDraw(MenuTitle, 15, 0.4f, 0.468f, MenuTitleTextColor, 0f, 1f, false, false, new char[5], new char[5]);
 
 
             //MenuTitle pos
@@ -940,7 +940,7 @@ namespace ValvoDor.MenuBase.Structs
                             // A generator overrides InfoText and is called every frame while this
                             // row is highlighted.
                             Utils.SetUpTextDraw(CurrentMenuEntry.UpdateInfoTextFunction == null ? CurrentMenuEntry.InfoText
-                                : CurrentMenuEntry.UpdateInfoTextFunction(CurrentMenuEntry), 0, 0.37f, 0.38f, new RGBA(255, 255, 255, 220));
+                                : CurrentMenuEntry.UpdateInfoTextFunction(CurrentMenuEntry), 0, 0.37f, 0.38f, new RGBA(255, 255, 255, 220), 0f, 1f, false, false, new char[5], new char[5]);
                             Function.Call((Hash)0xCD015E5BB0D96A57, (float)(Position.X + 10) / resolution.X, (((itemsCount + 1) * 23.24f) + Position.Y + 28 + mule) / resolution.Y);
                         }
                     }
@@ -953,7 +953,7 @@ namespace ValvoDor.MenuBase.Structs
                     (CurrentMenuEntry.UpdateTextFunction != null ? CurrentMenuEntry.UpdateTextFunction(CurrentMenuEntry) : CurrentMenuEntry.Text), 0,
                     0.4f,
                     0.4f,
-                    CurrentMenuEntry.Enabled ? CurrentMenuEntry.TextColor : CurrentMenuEntry.DisabledTextColor);
+                    CurrentMenuEntry.Enabled ? CurrentMenuEntry.TextColor : CurrentMenuEntry.DisabledTextColor, 0f, 1f, false, false, new char[5], new char[5]);
 
                 // Row text y as a screen fraction. For row 0 on a screen 1080 pixels high it is
                 // 23.24 / 1080 + (Position.Y + 17) / 1080.

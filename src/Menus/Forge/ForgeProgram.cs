@@ -27,7 +27,7 @@ namespace ValvoDor.Menus.Forge
         public ForgeProgram()
         {
             // Globals are set up before the submenu is built.
-            ValvoDor.MenuBase.Globals.InitGlobals();
+            ValvoDor.Globals.InitGlobals();
             MainForgeMenu = new ForgeMenu(this);
 
             // Must be set here, because Update calls CurrentMenu.Update without a null check.

@@ -2,8 +2,6 @@ using GTA;
 using GTA.Native;
 using GTA.Math;
 
-using Utility;
-
 using ValvoDor.MenuBase.Structs;
 
 namespace ValvoDor.Menus.Trainer.TrainerMenus
