@@ -1,4 +1,5 @@
 using ValvoDor.Menus.Forge;
+using ValvoDor.Menus.Trainer;
 using GTA;
 using System;
 
@@ -9,7 +10,9 @@ namespace ValvoDor
         public MainScript()
         {
             Tick += this.OnTick;
-            Globals.ActiveMenu = new ForgeProgram();
+            // The setup file's ActiveMenu names the program to run: Forge (the default) or Trainer.
+            Globals.InitGlobals();
+            Globals.ActiveMenu = Globals.MainSetup.GetDataByName("Settings", "ActiveMenu") == "Trainer" ? new TrainerProgram() : new ForgeProgram();
         }
 
         /// <summary>
