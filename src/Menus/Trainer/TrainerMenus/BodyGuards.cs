@@ -125,7 +125,7 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
                     else
                     {
                         // Preset names skip the CDIMAGE check.
-                        string modelName = PedNames[_entry.AsScroller.ScrollValue].Substring(0, PedNames[_entry.AsScroller.ScrollValue].IndexOf(':'));
+                        string modelName = PedNames[_entry.AsScroller.ScrollValue].Substring(PedNames[_entry.AsScroller.ScrollValue].IndexOf(':') + 1);
                         int pedHash = Function.Call<int>(Hash.GET_HASH_KEY, modelName);
                         Globals.Creator.RequestPed(pedHash);
                         Globals.Creator.SetOnModelLoaded(BodyGuards_CreatePed_Create);
