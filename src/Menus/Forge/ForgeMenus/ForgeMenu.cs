@@ -197,6 +197,7 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
                 // since the category count may change after reload.
                 Entries[0].AsScroller.ScrollValue = 0;
                 LoadAllPropListFiles();
+                Entries[0].AsScroller.MaxScroll = FileNamesAndItemsList.Count;
             }
         }
 
