@@ -236,7 +236,7 @@ namespace ScriptHost
 
         public void Print(TextWriter output)
         {
-            output.WriteLine(Invariant($"player: ped {PlayerPed}, wanted level {WantedLevel}, invincible {PlayerInvincible}, aiming {(Aiming ? "at " + AimTarget : "no")}"));
+            output.WriteLine(Invariant($"player: ped {PlayerPed}, wanted level {WantedLevel}, invincible {(PlayerInvincible ? "yes" : "no")}, aiming {(Aiming ? "at " + AimTarget : "no")}"));
             foreach (var e in Entities.Values)
             {
                 string model = Models.TryGetValue(e.Model, out var info) ? info.Name : e.Model.ToString();
@@ -251,6 +251,10 @@ namespace ScriptHost
                 {
                     if (e.Vehicle != 0) states.Add($"in vehicle {e.Vehicle}");
                     if (e.Group >= 0) states.Add($"group {e.Group}");
+                    if (e.NeverLeavesGroup) states.Add("never leaves group");
+                    if (e.RelationshipGroup != 0) states.Add($"relationship group {e.RelationshipGroup}");
+                    if (e.BlockingEvents) states.Add("blocks events");
+                    if (e.InfiniteAmmo) states.Add("infinite ammo");
                     if (e.Weapons.Count > 0) states.Add("weapons " + string.Join(",", e.Weapons.Select(NameOf)));
                 }
                 if (e.Type == EntityType.Vehicle)
