@@ -116,7 +116,7 @@ namespace ValvoDor.MenuBase
                         // the resolution. 028 is a plain decimal 28. Odd row counts shift the text
                         // down by 1.
                         Function.Call(Hash._DRAW_TEXT,
-                            (Globals.ActiveMenu.CurrentMenu.Position.X + 10) / SR.X,
+                            (float)(Globals.ActiveMenu.CurrentMenu.Position.X + 10) / SR.X,
                             ((menuItemCount + 1) * 23.24f + Globals.ActiveMenu.CurrentMenu.Position.Y + 028 + menuItemCount % 2) / SR.Y);
                     }
                     else

@@ -173,7 +173,7 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
             // The handle is stored only after setup, so Exists stays false for this slot until
             // then.
             Peds[next].PedHandle = ped;
-            LoadPedData(next);
+            LoadPedData(Entries[0].AsScroller.ScrollValue);
         }
 
         public void BodyGuards_GiveWeapon_Selected(MenuEntry _entry)
