@@ -137,6 +137,7 @@ namespace ValvoDor.Tests
 
             game.Enter("Prop List", "");
             Assert.Equal(new[] { "~r~Error:~w~ Invalid input.", "Enter a custom prop to spawn." }, game.Rows.Skip(game.Rows.Length - 2));
+            Assert.Equal(game.Host.Screen.Single(t => t.Text.StartsWith("Enter")).X, game.Host.Screen.Single(t => t.Text.StartsWith("~r~")).X);
             game.Press("NumPad2");
             Assert.DoesNotContain("Enter a custom prop to spawn.", game.Rows);
             Assert.Equal("~r~Error:~w~ Invalid input.", game.Rows.Last());

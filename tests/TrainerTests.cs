@@ -269,12 +269,17 @@ namespace ValvoDor.Tests
         public void T10_BodyGuardsCreatePresetPedAndGiveItAWeapon()
         {
             var game = OpenBodyGuards();
-            Assert.Equal(Game.Grey, game.ColourOf("Give Weapon"));
+            game.Press("NumPad6");
+            Assert.Equal("Guard Index < 2/50 >", game.Highlighted);
 
             game.GoTo("Create Ped");
             game.Press("NumPad6");
             Assert.Equal("Create Ped < Lamar >", game.Highlighted);
             game.Run("press NumPad5", "frames 4");
+            // The guard takes the first free slot; Give Weapon follows the slot chosen in Guard Index.
+            Assert.Equal(Game.Grey, game.ColourOf("Give Weapon"));
+            game.Press("NumPad8");
+            game.Press("NumPad4");
 
             var lamar = game.Last(EntityType.Ped);
             Assert.Equal("IG_LAMAR", game.ModelOf(lamar));
