@@ -107,13 +107,8 @@ namespace ValvoDor.Tests
         [Fact]
         public void M3_TextEntryTypesUpperCaseDigitsSpaceAndUnderscoreUpToItsCap()
         {
-            var game = Game.Trainer();
-            game.Press("F5");
-            game.Select("Self Options");
-            game.Select("Vehicle Options");
-            game.Press("NumPad6");
-            game.Press("NumPad5");
-            game.Run("frames 4");
+            var game = TrainerTests.OpenVehicleOptions();
+            var car = TrainerTests.CreatePreset(game, 1);
             game.Select("Vehicle Garage");
 
             game.Select("Plate Text");
@@ -125,7 +120,7 @@ namespace ValvoDor.Tests
             Assert.Contains("AB CD_19|", game.Rows);
             game.Run("press Return", "frames 1");
 
-            Assert.Equal("AB CD_19", game.Last(EntityType.Vehicle).Plate);
+            Assert.Equal("AB CD_19", car.Plate);
         }
 
         [Fact]

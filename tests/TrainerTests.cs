@@ -15,7 +15,7 @@ namespace ValvoDor.Tests
             return game;
         }
 
-        private static Game OpenVehicleOptions()
+        internal static Game OpenVehicleOptions()
         {
             var game = OpenSelfOptions();
             game.Select("Vehicle Options");
@@ -23,7 +23,7 @@ namespace ValvoDor.Tests
         }
 
         /// <summary>Spawns the preset vehicle that many steps right of "Custom".</summary>
-        private static WorldEntity CreatePreset(Game game, int steps)
+        internal static WorldEntity CreatePreset(Game game, int steps)
         {
             game.GoTo("Create Vehicle");
             game.Press("NumPad6", steps);
