@@ -36,7 +36,7 @@ namespace ValvoDor
             else
             {
                 mainSetupStream = File.Create("scripts/menu_setup.txt");
-                var initStream = Utils.GetResourceAsStream("MenuInputDefaultSetup.txt");
+                using var initStream = Utils.GetResourceAsStream("MenuInputDefaultSetup.txt");
                 // The resource is rewound before copying, and the new file is sought back to its
                 // start so SetupFile reads what was just written.
                 initStream.Position = 0;

@@ -420,7 +420,7 @@ namespace ValvoDor
                 int index = this.GetNextAvailableIndex();
                 if (index == -1)
                 {
-                    this.NextTable = new HashTableData();
+                    this.NextTable = this.NextTable ?? new HashTableData();
                     this.NextTable.AddData(labelName, data);
                     return;
                 }
@@ -437,7 +437,7 @@ namespace ValvoDor
                 int index = this.GetNextAvailableIndex();
                 if (index == -1)
                 {
-                    this.NextTable = new HashTableData();
+                    this.NextTable = this.NextTable ?? new HashTableData();
                     this.NextTable.AddData(labelHash, data);
                     return;
                 }

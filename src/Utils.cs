@@ -121,7 +121,7 @@ namespace ValvoDor
         public static void LoadGXTLabels()
         {
             Stream strIn = Utils.GetResourceAsStream("gxtLabels.txt");
-            StreamReader rIn = new StreamReader(strIn);
+            using StreamReader rIn = new StreamReader(strIn);
 
             int currentLine = 0;
             while (!rIn.EndOfStream)
@@ -201,17 +201,17 @@ namespace ValvoDor
             Vector3 gCamRot = Function.Call<Vector3>(Hash.GET_GAMEPLAY_CAM_ROT, 2);
             gCamRot.X = DegreesToRadians(gCamRot.X);
 
-	        // Splits range by camera pitch: range * cos(pitch) goes horizontally, along the yaw in
-	        // gCamRot.Z, and range * sin(pitch) goes vertically. At pitch 0, the whole range is
-	        // horizontal.
-	        float cosOftempFX = range * Cos(gCamRot.X);
-	        float rangeZ = range;
-
 	        if (includePedDistance)
 	        {
                 int pid = Function.Call<int>(Hash.PLAYER_PED_ID);
                 range += Extensions.MathExtensions.Distance(rotatCam, Function.Call<Vector3>(Hash.GET_ENTITY_COORDS, pid, 0));
 	        }
+
+	        // Splits range by camera pitch: range * cos(pitch) goes horizontally, along the yaw in
+	        // gCamRot.Z, and range * sin(pitch) goes vertically. At pitch 0, the whole range is
+	        // horizontal.
+	        float cosOftempFX = range * Cos(gCamRot.X);
+	        float rangeZ = range;
 
             return new Vector3(
 	        	        rotatCam.X + cosOftempFX * Sin(DegreesToRadians(gCamRot.Z) * -1),

@@ -64,7 +64,7 @@ namespace ValvoDor.Tests
             }
             Assert.Equal(new[] { "Prop List < Barriers >", "Prop List < Enter Custom Prop >", "Prop List < Furniture >" }, before.OrderBy(r => r));
 
-            File.WriteAllText(Path.Combine(Game.Folder, "scripts", "menu_props", "lights.pfl"), "# lights\n\n.name Lights\nCone Light:prop_roadcone02a\n");
+            File.WriteAllText(Path.Combine(Game.Folder, "scripts", "menu_props", "lights.pfl"), "# lights\n\nNo colon\nTable:prop_table_03\n.name Lights\nCone Light:prop_roadcone02a\n");
             File.WriteAllText(Path.Combine(Game.Folder, "scripts", "menu_props", "notes.txt"), ".name Notes\nNote:prop_table_03\n");
             game.Press("NumPad6");
             game.Press("NumPad5");
@@ -109,9 +109,11 @@ namespace ValvoDor.Tests
             game.Run("frames 1");
             AssertAt(-202f, 300f, 30f, bench.Position);
 
-            // Aiming: the camera stands 4 units behind the player and 1 up; the bench goes 6 ahead of it.
+            // Aiming: the camera stands 4 units behind the player and 1 up (4.123 away); the bench goes
+            // that far plus 6 and its x length (min -1, max 1.5) ahead of it.
+            game.World.Models[bench.Model].Max.X = 1.5f;
             game.Run("aim", "frames 1");
-            AssertAt(-202f, 300f, 31f, bench.Position);
+            AssertAt(-206.623f, 300f, 31f, bench.Position);
             Assert.Equal(180f, World.Heading(bench.Rotation.Z), 3);
 
             game.Run("aim off");
@@ -134,7 +136,7 @@ namespace ValvoDor.Tests
 
             game.Run("aim", "frames 1");
 
-            AssertAt(-202.1f, 300f, 31f, bench.Position);
+            AssertAt(-206.223f, 300f, 31f, bench.Position);
         }
 
         [Fact]

@@ -80,6 +80,12 @@ namespace ValvoDor.Tests
             Assert.StartsWith("Precision", game.Highlighted);
             game.Press("NumPad8");
             Assert.StartsWith("Freeze Object", game.Highlighted);
+
+            // One entry more than the rows: wrapping up scrolls the last entry into the bottom row.
+            game = new Game(Game.DefaultSetup.Replace("MaxItemsVisible = 10", "MaxItemsVisible = 15"));
+            game.Press("F5");
+            game.Press("NumPad8");
+            Assert.Equal("Z: < 0.000 >", game.Highlighted);
         }
 
         [Fact]

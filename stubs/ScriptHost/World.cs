@@ -290,6 +290,15 @@ namespace ScriptHost
             *(float*)(IntPtr)a[i].Value = value;
         }
 
+        /// <summary>A vector as the game writes it: X, Y and Z, each padded to 8 bytes.</summary>
+        private static unsafe void Write(InputArgument[] a, int i, Vector3 value)
+        {
+            float* vector = (float*)(IntPtr)a[i].Value;
+            vector[0] = value.X;
+            vector[2] = value.Y;
+            vector[4] = value.Z;
+        }
+
         /// <summary>
         /// Answers one native call. Natives with no effect on what the jobs show (sounds, HUD
         /// hiding, control disabling, text styling, the unnamed hashes) do nothing.
@@ -368,8 +377,8 @@ namespace ScriptHost
                     var size = M(0);
                     if (size == null)
                         return null;
-                    Write(a, 1, size.Min.X); Write(a, 2, size.Min.Y); Write(a, 3, size.Min.Z);
-                    Write(a, 4, size.Max.X); Write(a, 5, size.Max.Y); Write(a, 6, size.Max.Z);
+                    Write(a, 1, size.Min);
+                    Write(a, 2, size.Max);
                     return null;
                 case Hash.REQUEST_MODEL:
                     if (!requestedModels.ContainsKey(I(0)))

@@ -27,6 +27,7 @@ namespace ValvoDor.MenuBase.Structs
             OnScrollExecute = e.OnScrollExecute;
             MaxScroll = e.MaxScroll;
             MinScroll = e.MinScroll;
+            ScrollInc = e.ScrollInc;
         }
 
         /// <summary>

@@ -25,6 +25,7 @@ namespace ValvoDor.MenuBase.Structs
             ScrollValue = e.ScrollValue;
             OnScrollExecute = e.OnScrollExecute;
             MaxScroll = e.MaxScroll;
+            MinScroll = e.MinScroll;
         }
         public MenuEntryScroller(int min, int max, int value, Action<MenuEntryScroller> onScrollExecute)
         {

@@ -394,7 +394,7 @@ namespace ValvoDor.MenuBase.Structs
                         if (CurrentItemIndex == 0)
                         {
                             CurrentItemIndex = Entries.Count - 1;
-                            if ((Entries.Count - 1) > MaxItemsVisible)
+                            if ((Entries.Count - 1) >= MaxItemsVisible)
                             {
                                 CurrentItemStartDrawIndex = (Entries.Count - 1) - MaxItemsVisible + 1;
                             }
@@ -423,7 +423,7 @@ namespace ValvoDor.MenuBase.Structs
                                     if (CurrentItemIndex == 0)
                                     {
                                         CurrentItemIndex = Entries.Count - 1;
-                                        if ((Entries.Count - 1) > MaxItemsVisible)
+                                        if ((Entries.Count - 1) >= MaxItemsVisible)
                                         {
                                             CurrentItemStartDrawIndex = (Entries.Count - 1) - MaxItemsVisible + 1;
                                         }

@@ -433,11 +433,14 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
                     if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, CurrentForgeObject))
                     {
                         int ObjectModel = Function.Call<int>(Hash.GET_ENTITY_MODEL, CurrentForgeObject);
-                        Vector3 ModelDimMin = new Vector3();
-                        Vector3 ModelDimMax = new Vector3();
-                        Function.Call(Hash.GET_MODEL_DIMENSIONS, ObjectModel, &ModelDimMin.X, &ModelDimMin.Y, &ModelDimMin.Z, &ModelDimMax.X, &ModelDimMax.Y, &ModelDimMax.Z);
+                        // The native writes two vectors, min then max, each axis padded to 8 bytes.
+                        float* ModelDims = stackalloc float[12];
+                        Function.Call(Hash.GET_MODEL_DIMENSIONS, ObjectModel, ModelDims, ModelDims + 6);
+                        Vector3 ModelDimMin = new Vector3(ModelDims[0], ModelDims[2], ModelDims[4]);
+                        Vector3 ModelDimMax = new Vector3(ModelDims[6], ModelDims[8], ModelDims[10]);
                         float playerHeading = Function.Call<float>(Hash.GET_ENTITY_HEADING, playerPed);
-                        // Example: Range 6, min X -1, max X 1.5 places the object 6.5 units ahead.
+                        // Example: Range 6, min X -1, max X 1.5 places the object 6.5 units plus the
+                        // camera's distance from the player ahead of the camera.
                         Vector3 objectPosition = Utils.GetCoordsInfrontOfCamera(Range + ModelDimMin.X + ModelDimMax.X, true);//Accounting for x length of object
                         Function.Call(Hash.SET_ENTITY_COORDS_NO_OFFSET, CurrentForgeObject, objectPosition.X, objectPosition.Y, objectPosition.Z, 0, 0, 0);
                         // Subtracting 270 turns the object the same as adding 90; heading 10 gives
@@ -469,8 +472,8 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
 
         /// <summary>
         /// Reads every .pfl file under scripts/menu_props. A line ".name Walls" starts category
-        /// "Walls"; other lines are "label:model". Blank lines and lines starting with # are
-        /// skipped.
+        /// "Walls"; other lines are "label:model". Blank lines, lines starting with #, lines
+        /// without a colon and items before the first .name line are skipped.
         /// </summary>
         public void LoadAllPropListFiles()
         {
@@ -487,7 +490,7 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
                 // Plain string comparison, so the extension match is case-sensitive.
                 if (file.Extension == ".pfl")
                 {
-                    Stream source = File.Open(file.FullName, FileMode.Open);
+                    using Stream source = File.Open(file.FullName, FileMode.Open);
                     StreamReader sr = new StreamReader(source);
 
                     // First pass registers every category name; a name repeated across files or
@@ -520,7 +523,7 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
                             {
                                 lastFileName = readLine.Substring(".name".Length + 1);
                             }
-                            else
+                            else if (readLine.Contains(":") && lastFileName != string.Empty)
                             {
                                 // Key is the text before the first colon, value everything after
                                 // it; a label repeated within a category throws on Add.

@@ -67,8 +67,8 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
             /* Create our ped group. */
             int playerHandle = Function.Call<int>(Hash.PLAYER_PED_ID);
             GroupHandle = Function.Call<int>(Hash.CREATE_GROUP, 0);
-            Function.Call(Hash.SET_PED_AS_GROUP_LEADER, playerHandle);
-            Function.Call(Hash.SET_PED_NEVER_LEAVES_GROUP, playerHandle);
+            Function.Call(Hash.SET_PED_AS_GROUP_LEADER, playerHandle, GroupHandle);
+            Function.Call(Hash.SET_PED_NEVER_LEAVES_GROUP, playerHandle, true);
         }
         #endregion
 

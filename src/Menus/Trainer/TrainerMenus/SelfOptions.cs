@@ -42,7 +42,7 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
         public void SelfOptions_GodMode_Selected(MenuEntry _entry)
         {
             Owner.GodMode = !Owner.GodMode;
-            _entry.Text = $"Invincible [{(Owner.GodMode ? "ON" : "OFF")}]";
+            _entry.Text = SelfOptions_GodMode_TextUpdate(_entry);
         }
         public string SelfOptions_GodMode_TextUpdate(MenuEntry entry)
         {

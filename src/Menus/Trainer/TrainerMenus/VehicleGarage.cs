@@ -167,7 +167,7 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
             /// </summary>
             public string[] ModNames = new string[] { "Spoiler", "Front Bumper", "Rear Bumper", "Side Skirt", "Exhaust", "Frame",
                 "Grille", "Hood", "Fender", "Right Fender", "Roof", "Engine", "Brakes", "Transmission", "Horns", "Suspension",
-                "Armor", "Front Wheels", "Back Wheels", "UNK Toggle", "Turbo", "Custom Tyre Smoke", "UNK Toggle", "UNK Toggle",
+                "Armor", "Front Wheels", "Back Wheels", "UNK Toggle", "Turbo", "UNK Toggle", "Custom Tyre Smoke", "UNK Toggle",
                 "Xenon Headlights"};
             private string[] vehicleNames = new string[] { "adder", "airbus", "airtug", "akuma", "ambulance", "annihilator",
                 "armytanker", "armytrailer", "armytrailer2", "asea", "asea2", "asterope", "bagger", "baletrailer", "baller",
@@ -332,7 +332,8 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
                     // The label shows the raw mod index, so -1 appears for the stock part.
                     Entries[i].Text = string.Format("{0}: < {1} >", ModNames[i], Entries[i].AsScroller.ScrollValue);
                 }
-                Entries[17].Text = string.Format("Wheel Type: < {0} >", Function.Call<int>(Hash.GET_VEHICLE_WHEEL_TYPE, new InputArgument[] { Vehicle }));
+                Entries[17].AsScroller.ScrollValue = Function.Call<int>(Hash.GET_VEHICLE_WHEEL_TYPE, new InputArgument[] { Vehicle });
+                Entries[17].Text = string.Format("Wheel Type: < {0} >", Entries[17].AsScroller.ScrollValue);
                 for (int i = 0; i < 2; i++)
                 {
                     Entries[i + 18].Text = string.Format("{0}: < {1} >", ModNames[i + 17], Entries[i + 18].AsScroller.ScrollValue);

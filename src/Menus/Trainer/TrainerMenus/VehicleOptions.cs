@@ -173,7 +173,7 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
                     }
                 }
                 else
-                    Utils.PrintString("~rError:~w~ No Vehicle.", 2500);
+                    Utils.PrintString("~r~Error:~w~ No Vehicle.", 2500);
             }
             else
                 Utils.PrintString("~r~Error:~w~ Not in vehicle.", 2500);
