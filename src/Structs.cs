@@ -285,14 +285,14 @@ namespace ValvoDor
                         
                     if (Function.Call<bool>(Hash.HAS_MODEL_LOADED, this.RequestModel))
                     {
-                        int laodedModel = this.RequestModel;
+                        int loadedModel = this.RequestModel;
                         // The state is cleared before the callback runs, so OnModelLoaded can
                         // start the next request itself.
                         this.RequestModel = 0;
                         this.ModelRequested = false;
                         if (this.OnModelLoaded != null)
                         {
-                            this.OnModelLoaded(laodedModel);
+                            this.OnModelLoaded(loadedModel);
                         }
                     }
                 }

@@ -29,12 +29,12 @@ namespace ValvoDor
         {
             get
             {
-                int widghth = 0; int height = 0; 
+                int width = 0; int height = 0; 
                 unsafe
                 {
-                    Function.Call(Hash.GET_ACTIVE_SCREEN_RESOLUTION, &widghth, &height);
+                    Function.Call(Hash.GET_ACTIVE_SCREEN_RESOLUTION, &width, &height);
                 }
-                return new Vector2{ X = widghth, Y = height }; 
+                return new Vector2{ X = width, Y = height }; 
             }
         }
 
@@ -62,7 +62,7 @@ namespace ValvoDor
             width /= screenRes.X;
             height /= screenRes.Y;
 
-            Function.Call(Hash.DRAW_RECT, (float)x, (float)y, (float)width, (float)height, rgba.Red, rgba.Green, rgba.Blue, rgba.Alpha);
+            Function.Call(Hash.DRAW_RECT, x, y, width, height, rgba.Red, rgba.Green, rgba.Blue, rgba.Alpha);
         }
 
         /// <summary>
@@ -197,26 +197,25 @@ namespace ValvoDor
         //get the coords infront of camera with the range. parameter includePedDistance for distance between camera and player considered, statically: 2, dynamic: get.
         public static Vector3 GetCoordsInfrontOfCamera(float range, bool includePedDistance)
         {
-            Vector3 rotatCam = Function.Call<Vector3>(Hash.GET_GAMEPLAY_CAM_COORD);
+            Vector3 camCoords = Function.Call<Vector3>(Hash.GET_GAMEPLAY_CAM_COORD);
             Vector3 gCamRot = Function.Call<Vector3>(Hash.GET_GAMEPLAY_CAM_ROT, 2);
             gCamRot.X = DegreesToRadians(gCamRot.X);
 
 	        if (includePedDistance)
 	        {
                 int pid = Function.Call<int>(Hash.PLAYER_PED_ID);
-                range += Extensions.MathExtensions.Distance(rotatCam, Function.Call<Vector3>(Hash.GET_ENTITY_COORDS, pid, 0));
+                range += Extensions.MathExtensions.Distance(camCoords, Function.Call<Vector3>(Hash.GET_ENTITY_COORDS, pid, 0));
 	        }
 
 	        // Splits range by camera pitch: range * cos(pitch) goes horizontally, along the yaw in
 	        // gCamRot.Z, and range * sin(pitch) goes vertically. At pitch 0, the whole range is
 	        // horizontal.
-	        float cosOftempFX = range * Cos(gCamRot.X);
-	        float rangeZ = range;
+	        float horizontalRange = range * Cos(gCamRot.X);
 
             return new Vector3(
-	        	        rotatCam.X + cosOftempFX * Sin(DegreesToRadians(gCamRot.Z) * -1),
-	        	        rotatCam.Y + cosOftempFX * Cos(DegreesToRadians(gCamRot.Z) * -1),
-                        rotatCam.Z + rangeZ * Sin(gCamRot.X)
+	        	        camCoords.X + horizontalRange * Sin(DegreesToRadians(gCamRot.Z) * -1),
+	        	        camCoords.Y + horizontalRange * Cos(DegreesToRadians(gCamRot.Z) * -1),
+                        camCoords.Z + range * Sin(gCamRot.X)
 	                );
         }
 

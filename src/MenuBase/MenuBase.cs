@@ -96,7 +96,7 @@ namespace ValvoDor.MenuBase
                     // timing check.
                     if (time <= Globals.PrintStringInfo.EndTick)
                     {
-                        Vector2 SR = Utils.ScreenResolution;
+                        Vector2 screenRes = Utils.ScreenResolution;
 
                         // Row count is capped at MaxItemsVisible so the bar sits under the visible
                         // rows. For example, with 12 entries and 10 visible the count is 10.
@@ -112,12 +112,11 @@ namespace ValvoDor.MenuBase
                             MenuPrintStringBarColor);
 
                         Utils.SetUpTextDraw(Globals.PrintStringInfo.Text, 0, 0.37f, 0.38f, MenuPrintStringTextColor, 0f, 1f, false, false, new char[5], new char[5]);
-                        // _DRAW_TEXT takes screen fractions, so the pixel position is divided by
-                        // the resolution. 028 is a plain decimal 28. Odd row counts shift the text
-                        // down by 1.
-                        Function.Call(Hash._DRAW_TEXT,
-                            (float)(Globals.ActiveMenu.CurrentMenu.Position.X + 10) / SR.X,
-                            ((menuItemCount + 1) * 23.24f + Globals.ActiveMenu.CurrentMenu.Position.Y + 028 + menuItemCount % 2) / SR.Y);
+                        // END_TEXT_COMMAND_DISPLAY_TEXT takes screen fractions, so the pixel position
+                        // is divided by the resolution. Odd row counts shift the text down by 1.
+                        Function.Call(Hash.END_TEXT_COMMAND_DISPLAY_TEXT,
+                            (float)(Globals.ActiveMenu.CurrentMenu.Position.X + 10) / screenRes.X,
+                            ((menuItemCount + 1) * 23.24f + Globals.ActiveMenu.CurrentMenu.Position.Y + 28 + menuItemCount % 2) / screenRes.Y);
                     }
                     else
                     {

@@ -47,12 +47,11 @@ namespace GTA.Native
     }
 
     /// <summary>
-    /// The natives the mod calls. The text draw native has two names for one value, the one the mod
-    /// also casts from a literal; the other values are this stand-in's own.
+    /// The natives the mod calls. The text draw native has the game's value; the other values are
+    /// this stand-in's own.
     /// </summary>
     public enum Hash : ulong
     {
-        _DRAW_TEXT = 0xCD015E5BB0D96A57,
         END_TEXT_COMMAND_DISPLAY_TEXT = 0xCD015E5BB0D96A57,
         ADD_TEXT_COMPONENT_SUBSTRING_PLAYER_NAME = 1,
         BEGIN_TEXT_COMMAND_DISPLAY_TEXT = 2,

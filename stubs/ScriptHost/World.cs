@@ -338,7 +338,7 @@ namespace ScriptHost
                 case Hash.SET_TEXT_COLOUR:
                     pendingTextColour = Colour(I(0), I(1), I(2), I(3));
                     return null;
-                case Hash._DRAW_TEXT:
+                case Hash.END_TEXT_COMMAND_DISPLAY_TEXT:
                     Drawing.Add(new ScreenText { X = F(0), Y = F(1), Colour = pendingTextColour, Text = pendingText });
                     return null;
                 case (Hash)0xE7FFAE5EBF23D890: // draw sprite

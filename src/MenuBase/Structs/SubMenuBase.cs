@@ -890,7 +890,7 @@ namespace ValvoDor.MenuBase.Structs
 
 
             //MenuTitle pos
-            Function.Call((Hash)0xCD015E5BB0D96A57, (float)(Position.X + 13) / resolution.X, (float)(Position.Y + 6) / resolution.Y);
+            Function.Call(Hash.END_TEXT_COMMAND_DISPLAY_TEXT, (float)(Position.X + 13) / resolution.X, (float)(Position.Y + 6) / resolution.Y);
         }
         private void UpdateDrawBackGround()
         {
@@ -932,16 +932,16 @@ namespace ValvoDor.MenuBase.Structs
                         {
                             // 28 when PrintStringInfo is enabled (24 + 2 + 2), otherwise 2. It is
                             // added to the y of both the info bar and its text.
-                            int mule = (Globals.PrintStringInfo.Enabled ? 24 : 0) + 2 + (Globals.PrintStringInfo.Enabled ? 2 : 0);
+                            int infoTextYOffset = (Globals.PrintStringInfo.Enabled ? 24 : 0) + 2 + (Globals.PrintStringInfo.Enabled ? 2 : 0);
 
                             // The info bar sits one row below the last visible row, so its place
                             // depends on itemsCount, not on which row is selected.
-                            Utils.DrawRect((Position.X + 151 + (AddWidth / 2)), ((itemsCount + 1) * 23.24f) + Position.Y + 40 + mule, 292, 23.24f, MenuInfoTextBarColor);
+                            Utils.DrawRect((Position.X + 151 + (AddWidth / 2)), ((itemsCount + 1) * 23.24f) + Position.Y + 40 + infoTextYOffset, 292, 23.24f, MenuInfoTextBarColor);
                             // A generator overrides InfoText and is called every frame while this
                             // row is highlighted.
                             Utils.SetUpTextDraw(CurrentMenuEntry.UpdateInfoTextFunction == null ? CurrentMenuEntry.InfoText
                                 : CurrentMenuEntry.UpdateInfoTextFunction(CurrentMenuEntry), 0, 0.37f, 0.38f, new RGBA(255, 255, 255, 220), 0f, 1f, false, false, new char[5], new char[5]);
-                            Function.Call((Hash)0xCD015E5BB0D96A57, (float)(Position.X + 10) / resolution.X, (((itemsCount + 1) * 23.24f) + Position.Y + 28 + mule) / resolution.Y);
+                            Function.Call(Hash.END_TEXT_COMMAND_DISPLAY_TEXT, (float)(Position.X + 10) / resolution.X, (((itemsCount + 1) * 23.24f) + Position.Y + 28 + infoTextYOffset) / resolution.Y);
                         }
                     }
 
@@ -957,7 +957,7 @@ namespace ValvoDor.MenuBase.Structs
 
                 // Row text y as a screen fraction. For row 0 on a screen 1080 pixels high it is
                 // 23.24 / 1080 + (Position.Y + 17) / 1080.
-                Function.Call((Hash)0xCD015E5BB0D96A57,
+                Function.Call(Hash.END_TEXT_COMMAND_DISPLAY_TEXT,
                     (float)(Position.X + 15) / resolution.X,
                     ((nameIndex + 1) * (23.24f / resolution.Y)) + ((Position.Y + 17) / (float)resolution.Y));
             }
