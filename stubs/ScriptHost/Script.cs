@@ -36,10 +36,6 @@ namespace GTA
         }
     }
 
-    public class ScriptSettings
-    {
-    }
-
     public enum Control
     {
         FrontendDown, FrontendUp, FrontendLeft, FrontendRight, FrontendAccept, FrontendCancel, FrontendX, FrontendRb

@@ -87,7 +87,7 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
             precision_level.UpdateTextFunction = ForgeMenu_PrecisionLevel_TextUpdate;
             precision_level.InfoText = "Rotation & Position Precision";
 
-            for (int m_X_Y_Z = 0; m_X_Y_Z < 3; ++m_X_Y_Z)
+            for (int coord_X_Y_Z = 0; coord_X_Y_Z < 3; ++coord_X_Y_Z)
             {
                 // Unbounded limits, so world coordinates are never clamped; the step starts at the
                 // default precision of 5.
@@ -95,7 +95,7 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
                 coords.UpdateTextFunction = ForgeMenu_ObjectCoordinates_TextUpdate;
                 coords.IterationTimeMin = 0;
                 // IntTag picks the axis: 0 = X, 1 = Y, 2 = Z.
-                coords.IntTag = m_X_Y_Z;
+                coords.IntTag = coord_X_Y_Z;
             }
 
             AddSpacerItem("~w~-------------- ~c~Rotation~w~ -------------------");
@@ -104,7 +104,7 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
             {
                 // Rotation is limited to -180..180 degrees per axis.
                 MenuEntryFloatScroller rot = AddTextItemFloatScroller("ROT", true, null, ForgeMenu_ObjectRotation_Scroll, 180.0f, -180.0f, CoordPrecisionLevel);
-                rot.UpdateTextFunction = ForgeMenuObjectRotation_TextUpdate;
+                rot.UpdateTextFunction = ForgeMenu_ObjectRotation_TextUpdate;
                 rot.IntTag = rot_X_Y_Z;
                 rot.IterationTimeMin = 0;
             }
@@ -238,7 +238,7 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
 
         public string ForgeMenu_ObjectMode_InfoTextUpdate(MenuEntry _entry)
         {
-            return string.Format(objectMode == 0 ? "Change Object Mode" : (objectMode == 1 ? "Aim to pickup objects" : "Aim to get handle of objects"));
+            return objectMode == 0 ? "Change Object Mode" : (objectMode == 1 ? "Aim to pickup objects" : "Aim to get handle of objects");
         }
 
         public void ForgeMenu_ObjectMode_Scroll(MenuEntryScroller _entry)
@@ -290,10 +290,9 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
                 // A field's address cannot be taken without pinning, so the handle is copied to a
                 // local; the native writes its result back through the pointer, which is then
                 // stored.
-                var CopyOfFO = CurrentForgeObject;
-                Function.Call(Hash.DELETE_ENTITY, &CopyOfFO);
-                CurrentForgeObject = CopyOfFO;
-                ScriptSettings ForgeProgramSettings = new ScriptSettings();
+                var forgeObjectCopy = CurrentForgeObject;
+                Function.Call(Hash.DELETE_ENTITY, &forgeObjectCopy);
+                CurrentForgeObject = forgeObjectCopy;
             }
             else
             {
@@ -307,9 +306,8 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
             {
                 return "Delete Object";
             }
-            bool CurrentObjectIsObject = IsCurrentOBjectAObject();
+            bool CurrentObjectIsObject = IsCurrentObjectAnObject();
             bool CurrentObjectIsVehicle = IsCurrentObjectVehicle();
-            bool CurrentObjectIsPed = IsCurrentObjectVehicle();
             return $@"Delete {(CurrentObjectIsObject ? "Object" : (CurrentObjectIsVehicle == true ? "Vehicle" : "Ped"))}";
         }
 
@@ -367,14 +365,14 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
             Function.Call(Hash.SET_ENTITY_ROTATION, CurrentForgeObject, objectRotation.X, objectRotation.Y, objectRotation.Z, 2, 1);
         }
 
-        public string ForgeMenuObjectRotation_TextUpdate(MenuEntry _entry)
+        public string ForgeMenu_ObjectRotation_TextUpdate(MenuEntry _entry)
         {
             if (!_entry.Enabled)
             {
                 return $"{CoordinateTypes[_entry.IntTag]}: < 0.000 >";
             }
-            Vector3 objectPosition = Function.Call<Vector3>(Hash.GET_ENTITY_ROTATION, CurrentForgeObject, 2);
-            float value = (_entry.IntTag == 0 ? objectPosition.X : (_entry.IntTag == 1 ? objectPosition.Y : objectPosition.Z));
+            Vector3 objectRotation = Function.Call<Vector3>(Hash.GET_ENTITY_ROTATION, CurrentForgeObject, 2);
+            float value = (_entry.IntTag == 0 ? objectRotation.X : (_entry.IntTag == 1 ? objectRotation.Y : objectRotation.Z));
             return $"{CoordinateTypes[_entry.IntTag]}: < {value:0.000} >";
         }
 
@@ -422,7 +420,7 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
             }
 
             int playerPed = Function.Call<int>(Hash.PLAYER_PED_ID);
-            int playerEntity = Function.Call<int>(Hash.PLAYER_ID);
+            int playerId = Function.Call<int>(Hash.PLAYER_ID);
 
             // Object modes act only while the player aims or targets.
             if (Function.Call<bool>(Hash.IS_PLAYER_FREE_AIMING, Function.Call<int>(Hash.PLAYER_ID)) ||
@@ -453,7 +451,7 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
                     int TargetedEntity = 0;
                     // The held handle is replaced only when the native reports an aimed-at entity;
                     // otherwise the previous selection stays.
-                    if ((Function.Call<bool>(Hash.GET_ENTITY_PLAYER_IS_FREE_AIMING_AT, playerEntity, &TargetedEntity)))
+                    if ((Function.Call<bool>(Hash.GET_ENTITY_PLAYER_IS_FREE_AIMING_AT, playerId, &TargetedEntity)))
                     {
                         CurrentForgeObject = TargetedEntity;
                     }
@@ -544,12 +542,12 @@ namespace ValvoDor.Menus.Forge.ForgeMenus
         {
             return (Function.Call<bool>(Hash.IS_ENTITY_A_VEHICLE, CurrentForgeObject));
         }
-        public bool IscurrentObjectAPed()
+        public bool IsCurrentObjectAPed()
         {
             return (Function.Call<bool>(Hash.IS_ENTITY_A_PED, CurrentForgeObject));
 
         }
-        public bool IsCurrentOBjectAObject()
+        public bool IsCurrentObjectAnObject()
         {
             return (Function.Call<bool>(Hash.IS_ENTITY_AN_OBJECT, CurrentForgeObject));
         }
