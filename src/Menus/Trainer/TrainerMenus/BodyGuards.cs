@@ -59,10 +59,10 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
 
             // The range is 0..MaxPeds-1 and is shown 1-based. Reordering these three items breaks
             // the index-based Entries lookups.
-            AddTextItemScroller($"Guard Index", true, null, BodyGuards_GuardIndex_Scroll, MaxPeds - 1).UpdateTextFunction = BodyGuards_GuardIndex_TextUpdate;
-            AddTextItemScroller($"Create Ped", true, BodyGuards_CreatePed_Selected, null, PedNames.Length - 1).UpdateTextFunction = BodyGuards_CreatePed_TextUpdate;
+            AddTextItemScroller("Guard Index", true, null, BodyGuards_GuardIndex_Scroll, MaxPeds - 1).UpdateTextFunction = BodyGuards_GuardIndex_TextUpdate;
+            AddTextItemScroller("Create Ped", true, BodyGuards_CreatePed_Selected, null, PedNames.Length - 1).UpdateTextFunction = BodyGuards_CreatePed_TextUpdate;
             // Starts disabled. LoadPedData enables it when the slot holds a ped.
-            AddTextItemScroller($"Give Weapon", false, BodyGuards_GiveWeapon_Selected, null, Weapons.Length - 1).UpdateTextFunction = BodyGuards_GiveWeapon_TextUpdate;
+            AddTextItemScroller("Give Weapon", false, BodyGuards_GiveWeapon_Selected, null, Weapons.Length - 1).UpdateTextFunction = BodyGuards_GiveWeapon_TextUpdate;
 
             /* Create our ped group. */
             int playerHandle = Function.Call<int>(Hash.PLAYER_PED_ID);
@@ -151,18 +151,15 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
             int player = Function.Call<int>(Hash.PLAYER_PED_ID);
             Vector3 playerPos = Function.Call<Vector3>(Hash.GET_ENTITY_COORDS, player, false);
             // Spawned at the player's position, facing the player's heading.
-            int ped = unchecked(Function.Call<int>(Hash.CREATE_PED,
+            int ped = Function.Call<int>(Hash.CREATE_PED,
                                   0, hash,
                                   playerPos.X, playerPos.Y, playerPos.Z,
                                   Function.Call<float>(Hash.GET_ENTITY_HEADING, player),
-                                  0, 0));
+                                  0, 0);
 
             Function.Call(Hash.SET_ENTITY_INVINCIBLE, ped, true);
-            unchecked
-            {
-                // Joins the group the player is in, as returned by GET_PED_GROUP_INDEX.
-                Function.Call(Hash.SET_PED_AS_GROUP_MEMBER, ped, Function.Call<int>(Hash.GET_PED_GROUP_INDEX, player));
-            }
+            // Joins the group the player is in, as returned by GET_PED_GROUP_INDEX.
+            Function.Call(Hash.SET_PED_AS_GROUP_MEMBER, ped, Function.Call<int>(Hash.GET_PED_GROUP_INDEX, player));
             Function.Call(Hash.SET_PED_NEVER_LEAVES_GROUP, ped, true);
             // Mission entity status keeps the game from despawning the ped on its own.
             Function.Call(Hash.SET_ENTITY_AS_MISSION_ENTITY, ped, true, true);
@@ -197,8 +194,8 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
             else
             {
                 // Takes the part after ':', for example "WEAPON_SMG".
-                string modelName = Weapons[_entry.AsScroller.ScrollValue].Substring(Weapons[_entry.AsScroller.ScrollValue].IndexOf(':') + 1);
-                int weaponHash = Function.Call<int>(Hash.GET_HASH_KEY, modelName);
+                string weaponName = Weapons[_entry.AsScroller.ScrollValue].Substring(Weapons[_entry.AsScroller.ScrollValue].IndexOf(':') + 1);
+                int weaponHash = Function.Call<int>(Hash.GET_HASH_KEY, weaponName);
                 Peds[Entries[0].AsScroller.ScrollValue].GiveWeapon(weaponHash);                
             }
         }

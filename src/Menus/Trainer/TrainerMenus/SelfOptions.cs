@@ -69,7 +69,7 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
         {
             if (Owner.KeepWantedLevel == -1)
             {
-                return $"Keep Wanted Level < {"Disabled"} >";
+                return "Keep Wanted Level < Disabled >";
             }
             return $"Keep Wanted Level < {Owner.KeepWantedLevel} >";
         }
@@ -85,7 +85,7 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
         public bool SelfOptions_WantedLevel_GetShowInfo(MenuEntry _entry)
         {
             // Info appears only while a level is held.
-            return _entry.AsScroller.ScrollValue == 0 ? false : true;
+            return _entry.AsScroller.ScrollValue != 0;
         }
         #endregion
     }

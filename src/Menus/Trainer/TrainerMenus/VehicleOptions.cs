@@ -38,17 +38,17 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
 
             // The scroll range is 0 to 1: 0 repairs and 1 washes. The label comes from the text
             // update function.
-            var menuItemScroller = (MenuEntryScroller)AddTextItemScroller("Appearance <>", true, VehicleOptions_VehicleAppearance_Selected, null, 1, 0, 0);
-            menuItemScroller.UpdateTextFunction = VehicleOptions_VehicleAppearance_TextUpdate;
+            var appearanceItem = AddTextItemScroller("Appearance <>", true, VehicleOptions_VehicleAppearance_Selected, null, 1, 0, 0);
+            appearanceItem.UpdateTextFunction = VehicleOptions_VehicleAppearance_TextUpdate;
 
-            var menuItem = AddTextItem("Vehicle God Mode", true, VehicleOptions_VehicleGodMode_Selected);
-            menuItem.UpdateTextFunction = VehicleOptions_VehicleGodMode_TextUpdate;
+            var godModeItem = AddTextItem("Vehicle God Mode", true, VehicleOptions_VehicleGodMode_Selected);
+            godModeItem.UpdateTextFunction = VehicleOptions_VehicleGodMode_TextUpdate;
 
-            var menuItemC = AddTextItem("Vehicle Invisibility", true, VehicleOptions_VehicleInvisibility_Selected);
-            menuItemC.UpdateTextFunction = VehicleOptions_VehicleInvisibility_TextUpdate;
+            var invisibilityItem = AddTextItem("Vehicle Invisibility", true, VehicleOptions_VehicleInvisibility_Selected);
+            invisibilityItem.UpdateTextFunction = VehicleOptions_VehicleInvisibility_TextUpdate;
 
-            var menuItemD = AddTextItem("Stick to Ground", true, VehicleOptions_VehicleStickToGround_Selected);
-            menuItemD.UpdateTextFunction = VehicleOptions_VehicleStickToGround_TextUpdate;
+            var stickToGroundItem = AddTextItem("Stick to Ground", true, VehicleOptions_VehicleStickToGround_Selected);
+            stickToGroundItem.UpdateTextFunction = VehicleOptions_VehicleStickToGround_TextUpdate;
         }
 
         /// <summary>
@@ -77,10 +77,10 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
                 {
                     // The extra actions keep features, menu drawing and control suppression
                     // running while the keyboard is open. Input is capped at 20 characters.
-                    var strings = Globals.GetInput("", "Enter Vehicle Model Name", 20, Owner.UpdateFeaturesAction, Owner.CurrentMenu.UpdateDraw, Owner.CurrentMenu.DisableControls);
-                    if (!string.IsNullOrEmpty(strings))
+                    var input = Globals.GetInput("", "Enter Vehicle Model Name", 20, Owner.UpdateFeaturesAction, Owner.CurrentMenu.UpdateDraw, Owner.CurrentMenu.DisableControls);
+                    if (!string.IsNullOrEmpty(input))
                     {
-                        var modelHash = Function.Call<int>(Hash.GET_HASH_KEY, strings);
+                        var modelHash = Function.Call<int>(Hash.GET_HASH_KEY, input);
                         // The name is checked for existence and then for vehicle type before
                         // requesting, so a bad name gives a message instead of a request.
                         if (Function.Call<bool>(Hash.IS_MODEL_IN_CDIMAGE, modelHash))
