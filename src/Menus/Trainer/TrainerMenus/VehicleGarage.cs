@@ -12,8 +12,8 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
     /// </summary>
     public class VehicleGarage : SubMenuBase
     {
-        public ValvoDor.Menus.Trainer.TrainerProgram Owner =>
-            ((ValvoDor.Menus.Trainer.TrainerProgram)base.OwnerMenuBase);
+        public TrainerProgram Owner =>
+            ((TrainerProgram)base.OwnerMenuBase);
 
         public VehicleGarage(MenuBase owner) : base(owner)
         {
@@ -21,34 +21,31 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
             // Trainer_VehicleOptions is read once, at construction. It must already be set on the
             // owner, or Back will have no target.
             this.OnBackMenu = this.Owner.Trainer_VehicleOptions;
-            AddTextItem("Upgrades/Performance", true, new Action<MenuEntry>(this.VehicleGarage_UpgradesPerformance_Selected));
-            this.AddTextItem("Plate Text", true, new Action<MenuEntry>(this.VehicleGarage_ChangePlateText_Selected)).UpdateTextFunction = new Func<MenuEntry, string>(this.VehicleGarage_ChangePlateText_TextUpdate);
+            AddTextItem("Upgrades/Performance", true, VehicleGarage_UpgradesPerformance_Selected);
+            this.AddTextItem("Plate Text", true, VehicleGarage_ChangePlateText_Selected).UpdateTextFunction = VehicleGarage_ChangePlateText_TextUpdate;
             // The order of rows here is the order UpdateThis indexes (1 is the plate, 2 is the
             // tint). Inserting a row in front of them shifts those indexes.
-            this.AddTextItemScroller("Window Tint", true, null, new Action<MenuEntryScroller>(this.VehicleGarage_WindowTint_Scroll), 5, -1, -1).UpdateTextFunction = new Func<MenuEntry, string>(this.VehicleGarage_WindowTint_TextUpdate);
-            base.OnUpdate += new EventHandler(this.UpdateThis);
+            this.AddTextItemScroller("Window Tint", true, null, VehicleGarage_WindowTint_Scroll, 5, -1, -1).UpdateTextFunction = VehicleGarage_WindowTint_TextUpdate;
+            base.OnUpdate += UpdateThis;
         }
 
         public void VehicleGarage_ChangePlateText_Selected(MenuEntry _entry)
         {
-            // This holds the player's ped, not a vehicle. The vehicle is looked up from it below.
-            int VehicleHandle = Function.Call<int>(Hash.PLAYER_PED_ID, new InputArgument[0]);
-            if (Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, new InputArgument[] { VehicleHandle, 0 }))
+            int PlayerPed = Function.Call<int>(Hash.PLAYER_PED_ID);
+            if (Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, PlayerPed, 0))
             {
-                int Vehicle = Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, new InputArgument[] { VehicleHandle, 0 });
-                if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, new InputArgument[] { Vehicle }))
+                int Vehicle = Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, PlayerPed, 0);
+                if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, Vehicle))
                 {
                         // The game returns the plate padded to 8 characters. Trimming lets the
                         // input box start with only the visible text.
-                        string PlateText = Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, new InputArgument[] { Vehicle }).TrimEnd();
+                        string PlateText = Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Vehicle).TrimEnd();
                         // The limit of 8 matches the plate width. The actions are handed to
                         // GetInput alongside the prompt.
-                        string NewPlateText = Globals.GetInput(PlateText, "Enter Vehicle Plate Text", 8, new Action[]
-                        {
+                        string NewPlateText = Globals.GetInput(PlateText, "Enter Vehicle Plate Text", 8,
                         Globals.ActiveMenu.CurrentMenu.DisableControls,
                         Globals.ActiveMenu.CurrentMenu.UpdateDraw,
-                        Owner.UpdateFeaturesAction
-                        });
+                        Owner.UpdateFeaturesAction);
                         // A null or empty reply, including a cancelled input, leaves the plate
                         // unchanged and shows the error.
                         if (!string.IsNullOrEmpty(NewPlateText))
@@ -60,7 +57,7 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
                             {
                                 NewPlateText = NewPlateText.PadRight(8, ' ');
                             }
-                            Function.Call(Hash.SET_VEHICLE_NUMBER_PLATE_TEXT, new InputArgument[] { Vehicle, NewPlateText });
+                            Function.Call(Hash.SET_VEHICLE_NUMBER_PLATE_TEXT, Vehicle, NewPlateText);
                             return;
                         }
                         Utils.PrintString("~r~Error:~w~ Invalid plate text.", 2500);
@@ -78,15 +75,15 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
 
         public string VehicleGarage_ChangePlateText_TextUpdate(MenuEntry _entry)
         {
-            int VehicleHandle = Function.Call<int>(Hash.PLAYER_PED_ID, new InputArgument[0]);
-            if (Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, new InputArgument[] { VehicleHandle, 0 }))
+            int PlayerPed = Function.Call<int>(Hash.PLAYER_PED_ID);
+            if (Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, PlayerPed, 0))
             {
-                int Vehicle = Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, new InputArgument[] { VehicleHandle, 0 });
-                if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, new InputArgument[] { Vehicle }))
+                int Vehicle = Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, PlayerPed, 0);
+                if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, Vehicle))
                 {
                         // This is shown untrimmed, so trailing padding spaces stay in the row
                         // text.
-                        return string.Format("Plate Text: {0}", Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, new InputArgument[] { Vehicle }));
+                        return string.Format("Plate Text: {0}", Function.Call<string>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT, Vehicle));
                 }
                 else
                 {
@@ -98,35 +95,33 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
 
         public void VehicleGarage_WindowTint_Scroll(MenuEntryScroller _entry)
         {
-            int VehicleHandle = Function.Call<int>(Hash.PLAYER_PED_ID, new InputArgument[0]);
-            if (Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, new InputArgument[] { VehicleHandle, 0 }))
+            int PlayerPed = Function.Call<int>(Hash.PLAYER_PED_ID);
+            if (Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, PlayerPed, 0))
             {
-                int Vehicle = Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, new InputArgument[] { VehicleHandle, 0 });
-                if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, new InputArgument[] { Vehicle }))
+                int Vehicle = Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, PlayerPed, 0);
+                if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, Vehicle))
                 {
-                    MenuEntryScroller _this = _entry;
                     // ScrollValue is passed straight through as the tint index, with no range
                     // check here beyond the scroller's own limits.
-                    Function.Call(Hash.SET_VEHICLE_WINDOW_TINT, new InputArgument[] { Vehicle, _this.ScrollValue });
-                    Function.Call(Hash.SET_VEHICLE_MOD_KIT, new InputArgument[] { Vehicle, 0 });
+                    Function.Call(Hash.SET_VEHICLE_WINDOW_TINT, Vehicle, _entry.ScrollValue);
+                    Function.Call(Hash.SET_VEHICLE_MOD_KIT, Vehicle, 0);
                 }
             }
         }
 
         public string VehicleGarage_WindowTint_TextUpdate(MenuEntry _entry)
         {
-            int VehicleHandle = Function.Call<int>(Hash.PLAYER_PED_ID, new InputArgument[0]);
-            if (Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, new InputArgument[] { VehicleHandle, 0 }))
+            int PlayerPed = Function.Call<int>(Hash.PLAYER_PED_ID);
+            if (Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, PlayerPed, 0))
             {
-                int Vehicle = Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, new InputArgument[] { VehicleHandle, 0 });
-                if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, new InputArgument[] { Vehicle }))
+                int Vehicle = Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, PlayerPed, 0);
+                if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, Vehicle))
                 {
-                    MenuEntryScroller _this = _entry as MenuEntryScroller;
                     // The number shown is the tint the game reports, not the scroller position. A
                     // tint applied elsewhere therefore shows here even before the player scrolls.
                     return string.Format("Window Tint < {0}/{1} >",
-                        Function.Call<int>(Hash.GET_VEHICLE_WINDOW_TINT, new InputArgument[] { Vehicle }),
-                        _this.MaxScroll);
+                        Function.Call<int>(Hash.GET_VEHICLE_WINDOW_TINT, Vehicle),
+                        _entry.AsScroller.MaxScroll);
                 }
             }
             // This is shown when there is no vehicle. The row is also disabled by UpdateThis in
@@ -141,11 +136,11 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
 
         public void UpdateThis(object sender, EventArgs e)
         {
-            int VehicleHandle = Function.Call<int>(Hash.PLAYER_PED_ID, new InputArgument[0]);
+            int PlayerPed = Function.Call<int>(Hash.PLAYER_PED_ID);
             // 0 stands for "no vehicle" and makes the DOES_ENTITY_EXIST check below fail.
-            int Vehicle = Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, new InputArgument[] { VehicleHandle, 0 }) 
-                ? Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, new InputArgument[] { VehicleHandle, 0 }) : 0;
-            bool ExistVehicle = Function.Call<bool>(Hash.DOES_ENTITY_EXIST, new InputArgument[] { Vehicle });
+            int Vehicle = Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, PlayerPed, 0) 
+                ? Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, PlayerPed, 0) : 0;
+            bool ExistVehicle = Function.Call<bool>(Hash.DOES_ENTITY_EXIST, Vehicle);
             // Entries 1 and 2 are Plate Text and Window Tint, in the order the constructor adds
             // them. Entry 0 stays enabled because it only opens the upgrades page.
             Entries[1].Enabled = Entries[2].Enabled = ExistVehicle;
@@ -157,8 +152,8 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
         /// </summary>
         public class VehicleGarageUpgrades : SubMenuBase
         {
-            public ValvoDor.Menus.Trainer.TrainerProgram Owner =>
-                ((ValvoDor.Menus.Trainer.TrainerProgram)base.OwnerMenuBase);
+            public TrainerProgram Owner =>
+                ((TrainerProgram)base.OwnerMenuBase);
 
             /// <summary>
             /// ModNames is not indexed by mod type past 16. Entries 0-16 match mod types 0-16.
@@ -216,59 +211,59 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
                     // Rows 0-16 hold mod types 0-16, and IntTag carries the mod type passed to
                     // SET_VEHICLE_MOD. Their ranges and values are overwritten each update, so the
                     // numbers given here only last until the first OnUpdate.
-                    this.AddTextItemScroller(ModNames[i], false, null, new Action<MenuEntryScroller>(this.VehicleUpgrades_UpGradeScroll_Scroll), 0, -1, 0).IntTag = i;
+                    this.AddTextItemScroller(ModNames[i], false, null, VehicleUpgrades_UpGradeScroll_Scroll, 0, -1, 0).IntTag = i;
                 }
                 // Row 17 is the wheel type. IntTag -2 is the marker the scroll handler checks to
                 // call SET_VEHICLE_WHEEL_TYPE instead of SET_VEHICLE_MOD, so it must not collide
                 // with a real mod type.
-                this.AddTextItemScroller("Wheel Type", false, null, new Action<MenuEntryScroller>(this.VehicleUpgrades_UpGradeScroll_Scroll), 7, 0, 0).IntTag = -2;
+                this.AddTextItemScroller("Wheel Type", false, null, VehicleUpgrades_UpGradeScroll_Scroll, 7, 0, 0).IntTag = -2;
                 for (int i = 0; i < 2; i++)
                 {
                     // Rows 18-19 take their names from ModNames 17-18 but set mod types 23 and 24
                     // (i + 23). UpdateThis reads them back as Entries[i + 18].
-                    this.AddTextItemScroller(ModNames[i + 17], false, null, new Action<MenuEntryScroller>(this.VehicleUpgrades_UpGradeScroll_Scroll), 0, -1, 0).IntTag = i + 23;
+                    this.AddTextItemScroller(ModNames[i + 17], false, null, VehicleUpgrades_UpGradeScroll_Scroll, 0, -1, 0).IntTag = i + 23;
                 }
                 for (int i = 0; i < 6; i++)
                 {
                     // Rows 20-25 are on/off toggles for mod types 17-22. They come last, and
                     // UpdateThis addresses them as Entries[i + 20].
-                    this.AddTextItem(ModNames[i + 19], false, new Action<MenuEntry>(this.VehicleUpgrades_UpgradeToggle_Selected)).IntTag = i + 17;
+                    this.AddTextItem(ModNames[i + 19], false, VehicleUpgrades_UpgradeToggle_Selected).IntTag = i + 17;
                 }
-                base.OnUpdate += new EventHandler(this.UpdateThis);
+                base.OnUpdate += UpdateThis;
             }
 
             public void VehicleUpgrades_UpgradeToggle_Selected(MenuEntry _entry)
             {
-                int VehicleHandle = Function.Call<int>(Hash.PLAYER_PED_ID, new InputArgument[0]);
-                int Vehicle = Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, new InputArgument[] { VehicleHandle, 0 })
-                    ? Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, new InputArgument[] { VehicleHandle, 0 }) : 0;
+                int PlayerPed = Function.Call<int>(Hash.PLAYER_PED_ID);
+                int Vehicle = Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, PlayerPed, 0)
+                    ? Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, PlayerPed, 0) : 0;
                 // The toggle flips whatever the game currently reports, so selecting twice
                 // restores the original state. Vehicle is 0 when the player is on foot, but the
                 // row is disabled in that case by UpdateThis.
-                bool HasPerformanceMod = Function.Call<bool>(Hash.IS_TOGGLE_MOD_ON, new InputArgument[] { Vehicle, _entry.IntTag });
-                Function.Call(Hash.TOGGLE_VEHICLE_MOD, new InputArgument[] { Vehicle, _entry.IntTag, !HasPerformanceMod });
+                bool HasPerformanceMod = Function.Call<bool>(Hash.IS_TOGGLE_MOD_ON, Vehicle, _entry.IntTag);
+                Function.Call(Hash.TOGGLE_VEHICLE_MOD, Vehicle, _entry.IntTag, !HasPerformanceMod);
             }
 
             public void VehicleUpgrades_UpGradeScroll_Scroll(MenuEntryScroller _entry)
             {
-                int VehicleHandle = Function.Call<int>(Hash.PLAYER_PED_ID, new InputArgument[0]);
-                int Vehicle = Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, new InputArgument[] { VehicleHandle, 0 })
-                    ? Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, new InputArgument[] { VehicleHandle, 0 }) : 0;
-                bool ExistVehicle = Function.Call<bool>(Hash.DOES_ENTITY_EXIST, new InputArgument[] { Vehicle });
+                int PlayerPed = Function.Call<int>(Hash.PLAYER_PED_ID);
+                int Vehicle = Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, PlayerPed, 0)
+                    ? Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, PlayerPed, 0) : 0;
+                bool ExistVehicle = Function.Call<bool>(Hash.DOES_ENTITY_EXIST, Vehicle);
                 if (ExistVehicle)
                 {
                     // After a wheel type change, the front wheel mod (type 23) is set to index 0,
                     // so the wheels shown come from the new type's list.
                     if (_entry.IntTag == -2)
                     {
-                        Function.Call(Hash.SET_VEHICLE_WHEEL_TYPE, new InputArgument[] { Vehicle, _entry.ScrollValue });
-                        Function.Call(Hash.SET_VEHICLE_MOD, new InputArgument[] { Vehicle, 23, 0 });
-                        Function.Call(Hash.SET_VEHICLE_MOD, new InputArgument[] { Vehicle, 23, 0 });
+                        Function.Call(Hash.SET_VEHICLE_WHEEL_TYPE, Vehicle, _entry.ScrollValue);
+                        Function.Call(Hash.SET_VEHICLE_MOD, Vehicle, 23, 0);
+                        Function.Call(Hash.SET_VEHICLE_MOD, Vehicle, 23, 0);
                         return;
                     }
                     // ScrollValue -1 is passed through as-is and selects the stock part.
-                    Function.Call(Hash.SET_VEHICLE_MOD, new InputArgument[] { Vehicle, _entry.IntTag, _entry.ScrollValue, 0 });
-                    Function.Call(Hash.SET_VEHICLE_MOD_KIT, new InputArgument[] { Vehicle, 0 });
+                    Function.Call(Hash.SET_VEHICLE_MOD, Vehicle, _entry.IntTag, _entry.ScrollValue, 0);
+                    Function.Call(Hash.SET_VEHICLE_MOD_KIT, Vehicle, 0);
                 }
                 else
                 {
@@ -278,24 +273,23 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
 
             public void UpdateThis(object sender, EventArgs e)
             {
-                Function.Call<int>(Hash.PLAYER_ID, new InputArgument[0]);
-                int VehicleHandle = Function.Call<int>(Hash.PLAYER_PED_ID, new InputArgument[0]);
-                int Vehicle = Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, new InputArgument[] { VehicleHandle, 0 })
-                    ? Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, new InputArgument[] { VehicleHandle, 0 }) : 0;
-                bool ExistVehicle = Function.Call<bool>(Hash.DOES_ENTITY_EXIST, new InputArgument[] { Vehicle });
+                int PlayerPed = Function.Call<int>(Hash.PLAYER_PED_ID);
+                int Vehicle = Function.Call<bool>(Hash.IS_PED_IN_ANY_VEHICLE, PlayerPed, 0)
+                    ? Function.Call<int>(Hash.GET_VEHICLE_PED_IS_IN, PlayerPed, 0) : 0;
+                bool ExistVehicle = Function.Call<bool>(Hash.DOES_ENTITY_EXIST, Vehicle);
                 if (ExistVehicle)
                 {
                     // The mod kit is set before GET_NUM_VEHICLE_MODS and GET_VEHICLE_MOD are read
                     // below, on every update while a vehicle exists.
-                    Function.Call(Hash.SET_VEHICLE_MOD_KIT, new InputArgument[] { Vehicle, 0 });
+                    Function.Call(Hash.SET_VEHICLE_MOD_KIT, Vehicle, 0);
                 }
                 for (int i = 0; i < 17; i++)
                 {
-                    Entries[i].Enabled = ExistVehicle && Function.Call<int>(Hash.GET_NUM_VEHICLE_MODS, new InputArgument[] { Vehicle, i }) > 0;
+                    Entries[i].Enabled = ExistVehicle && Function.Call<int>(Hash.GET_NUM_VEHICLE_MODS, Vehicle, i) > 0;
                 }
                 for (int i = 0; i < 2; i++)
                 {
-                    Entries[i + 18].Enabled = ExistVehicle && Function.Call<int>(Hash.GET_NUM_VEHICLE_MODS, new InputArgument[] { Vehicle, i + 23 }) > 0;
+                    Entries[i + 18].Enabled = ExistVehicle && Function.Call<int>(Hash.GET_NUM_VEHICLE_MODS, Vehicle, i + 23) > 0;
                 }
                 // The wheel type and toggle rows only need a vehicle. They are not gated on mod
                 // counts, because toggles and wheel types have no count here.
@@ -311,28 +305,28 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
                     // options gives -1, and that row is also disabled above.
                     Entries[i].AsScroller.MaxScroll = !ExistVehicle
                         ? -1
-                        : (Function.Call<int>(Hash.GET_NUM_VEHICLE_MODS, new InputArgument[] { Vehicle, i }) - 1);
+                        : (Function.Call<int>(Hash.GET_NUM_VEHICLE_MODS, Vehicle, i) - 1);
                     // The scroller is re-synced from the game every update, so changes made
                     // outside this menu show up here. With no vehicle, every row reads -1.
                     Entries[i].AsScroller.ScrollValue = !ExistVehicle
                         ? -1
-                        : Function.Call<int>(Hash.GET_VEHICLE_MOD, new InputArgument[] { Vehicle, i });
+                        : Function.Call<int>(Hash.GET_VEHICLE_MOD, Vehicle, i);
                 }
                 for (int i = 0; i < 2; i++)
                 {
                     Entries[i + 18].AsScroller.MaxScroll = !ExistVehicle
                         ? -1
-                        : (Function.Call<int>(Hash.GET_NUM_VEHICLE_MODS, new InputArgument[] { Vehicle, i + 23 }) - 1);
+                        : (Function.Call<int>(Hash.GET_NUM_VEHICLE_MODS, Vehicle, i + 23) - 1);
                     Entries[i + 18].AsScroller.ScrollValue = !ExistVehicle
                         ? -1
-                        : Function.Call<int>(Hash.GET_VEHICLE_MOD, new InputArgument[] { Vehicle, i + 23 });
+                        : Function.Call<int>(Hash.GET_VEHICLE_MOD, Vehicle, i + 23);
                 }
                 for (int i = 0; i < 17; i++)
                 {
                     // The label shows the raw mod index, so -1 appears for the stock part.
                     Entries[i].Text = string.Format("{0}: < {1} >", ModNames[i], Entries[i].AsScroller.ScrollValue);
                 }
-                Entries[17].AsScroller.ScrollValue = Function.Call<int>(Hash.GET_VEHICLE_WHEEL_TYPE, new InputArgument[] { Vehicle });
+                Entries[17].AsScroller.ScrollValue = Function.Call<int>(Hash.GET_VEHICLE_WHEEL_TYPE, Vehicle);
                 Entries[17].Text = string.Format("Wheel Type: < {0} >", Entries[17].AsScroller.ScrollValue);
                 for (int i = 0; i < 2; i++)
                 {
@@ -342,7 +336,7 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
                 {
                     // Toggle rows read the live state for mod types 17-22, using the ModNames
                     // offset of 2.
-                    Entries[i + 20].Text = string.Format("{0}: < {1} >", ModNames[i + 19], Function.Call<bool>(Hash.IS_TOGGLE_MOD_ON, new InputArgument[] { Vehicle, i + 17 }) ? "On" : "Off");
+                    Entries[i + 20].Text = string.Format("{0}: < {1} >", ModNames[i + 19], Function.Call<bool>(Hash.IS_TOGGLE_MOD_ON, Vehicle, i + 17) ? "On" : "Off");
                 }
             }
         }
