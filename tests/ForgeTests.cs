@@ -27,7 +27,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void F1_TypedPropNameSpawnsTwoUnitsInFrontAndBecomesTheHandle()
+        public void TypedPropNameSpawnsTwoUnitsInFrontAndBecomesTheHandle()
         {
             var (game, bench) = SpawnBench();
 
@@ -39,7 +39,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void F1_CustomPropErrors()
+        public void CustomPropErrors()
         {
             var game = new Game();
             game.Press("F5");
@@ -52,7 +52,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void F1_PropListsComeFromPflFilesAndReloadOnSelect()
+        public void PropListsComeFromPflFilesAndReloadOnSelect()
         {
             var game = new Game();
             game.Press("F5");
@@ -81,7 +81,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void F2_CreatePropSpawnsTheChosenItemOfTheChosenCategory()
+        public void CreatePropSpawnsTheChosenItemOfTheChosenCategory()
         {
             var game = new Game();
             game.Press("F5");
@@ -100,7 +100,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void F3_PickupCarriesTheObjectAndPointTakesTheAimedEntity()
+        public void PickupCarriesTheObjectAndPointTakesTheAimedEntity()
         {
             var (game, bench) = SpawnBench();
             game.GoTo("Object Mode");
@@ -125,7 +125,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void F4_PickupDistanceSetsHowFarAheadTheObjectIsCarried()
+        public void PickupDistanceSetsHowFarAheadTheObjectIsCarried()
         {
             var (game, bench) = SpawnBench();
             game.GoTo("Object Mode");
@@ -140,7 +140,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void F5_ClearHandleLetsGoOfTheObject()
+        public void ClearHandleLetsGoOfTheObject()
         {
             var (game, bench) = SpawnBench();
 
@@ -152,7 +152,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void F6_DeleteRemovesTheCurrentObject()
+        public void DeleteRemovesTheCurrentObject()
         {
             var (game, bench) = SpawnBench();
 
@@ -163,7 +163,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void F6_DeleteNamesAndClaimsAPointedVehicleOrPed()
+        public void DeleteNamesAndClaimsAPointedVehicleOrPed()
         {
             var game = new Game();
             game.Press("F5");
@@ -184,7 +184,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void F7_FreezeAndUnfreeze()
+        public void FreezeAndUnfreeze()
         {
             var (game, bench) = SpawnBench();
 
@@ -196,7 +196,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void F8_PrecisionSetsTheStepOfPositionAndRotationRows()
+        public void PrecisionSetsTheStepOfPositionAndRotationRows()
         {
             var (game, bench) = SpawnBench();
             game.GoTo("Precision");
@@ -213,7 +213,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void F9_MoveChangesOneAxisByTheStep()
+        public void MoveChangesOneAxisByTheStep()
         {
             var (game, bench) = SpawnBench();
             game.GoTo("X:");
@@ -226,7 +226,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void F10_RotateTurnsOneAxisAndWrapsAt180()
+        public void RotateTurnsOneAxisAndWrapsAt180()
         {
             var (game, bench) = SpawnBench();
             game.Press("NumPad8");

@@ -9,7 +9,7 @@ namespace ValvoDor.Tests
     public class MenuTests
     {
         [Fact]
-        public void M1_FirstStartWritesTheSetupFileAndStartsTheForge()
+        public void FirstStartWritesTheSetupFileAndStartsTheForge()
         {
             var game = new Game();
 
@@ -20,7 +20,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void M1_KeysAndColoursComeFromTheSetupFile()
+        public void KeysAndColoursComeFromTheSetupFile()
         {
             string setup = Game.DefaultSetup
                 .Replace("OpenCloseMenu = F5", "# the menu key\n\nOpenCloseMenu = NumPad8")
@@ -37,7 +37,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void M2_OpenNavigateSelectGoBackAndClose()
+        public void OpenNavigateSelectGoBackAndClose()
         {
             var game = Game.Trainer();
 
@@ -52,7 +52,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void M2_PressCountsOnReleaseOnly()
+        public void PressCountsOnReleaseOnly()
         {
             var game = new Game();
 
@@ -62,7 +62,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void M2_MovesWrapAtBothEndsSkipSpacersAndScrollTheWindow()
+        public void MovesWrapAtBothEndsSkipSpacersAndScrollTheWindow()
         {
             var game = new Game();
             game.Press("F5");
@@ -89,7 +89,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void M2_ScrollersWrapAtTheirBoundsAndRepeatWhileHeld()
+        public void ScrollersWrapAtTheirBoundsAndRepeatWhileHeld()
         {
             var game = new Game();
             game.Press("F5");
@@ -111,7 +111,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void M3_TextEntryTypesUpperCaseDigitsSpaceAndUnderscoreUpToItsCap()
+        public void TextEntryTypesUpperCaseDigitsSpaceAndUnderscoreUpToItsCap()
         {
             var game = TrainerTests.OpenVehicleOptions();
             var car = TrainerTests.CreatePreset(game, 1);
@@ -130,7 +130,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void M4_StatusLineAndInfoTextShowUnderTheMenu()
+        public void StatusLineAndInfoTextShowUnderTheMenu()
         {
             var game = new Game();
             game.Press("F5");
@@ -145,7 +145,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void M4_InfoTextShowsOnlyWhereARowHasIt()
+        public void InfoTextShowsOnlyWhereARowHasIt()
         {
             var game = Game.Trainer();
             game.Press("F5");

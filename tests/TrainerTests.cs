@@ -41,7 +41,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T1_MainMenuLeadsToSelfAndMiscOptions()
+        public void MainMenuLeadsToSelfAndMiscOptions()
         {
             var game = Game.Trainer();
             game.Press("F5");
@@ -57,7 +57,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T2_GodModeTogglesPlayerInvincibility()
+        public void GodModeTogglesPlayerInvincibility()
         {
             var game = OpenSelfOptions();
 
@@ -69,7 +69,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T3_InvisibilityHidesThePlayer()
+        public void InvisibilityHidesThePlayer()
         {
             var game = OpenSelfOptions();
 
@@ -80,7 +80,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T4_KeepWantedLevelHoldsTheLevelEachFrameUntilSelected()
+        public void KeepWantedLevelHoldsTheLevelEachFrameUntilSelected()
         {
             var game = OpenSelfOptions();
             game.GoTo("Keep Wanted Level");
@@ -100,7 +100,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T5_CreateVehiclePutsThePlayerInAPresetVehicle()
+        public void CreateVehiclePutsThePlayerInAPresetVehicle()
         {
             var game = OpenVehicleOptions();
 
@@ -117,7 +117,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T5_ANewVehicleReplacesTheCurrentOneKeepingItsSpeed()
+        public void ANewVehicleReplacesTheCurrentOneKeepingItsSpeed()
         {
             var game = OpenVehicleOptions();
             var adder = CreatePreset(game, 1);
@@ -140,7 +140,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T5_CreateVehicleErrors()
+        public void CreateVehicleErrors()
         {
             var game = OpenVehicleOptions();
 
@@ -154,7 +154,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T5_OnlyOneModelRequestRunsAtATime()
+        public void OnlyOneModelRequestRunsAtATime()
         {
             var game = OpenVehicleOptions();
             game.Press("NumPad6");
@@ -166,7 +166,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T6_AppearanceFixesAndWashesTheVehicle()
+        public void AppearanceFixesAndWashesTheVehicle()
         {
             var game = OpenVehicleOptions();
             game.Select("Appearance");
@@ -184,7 +184,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T7_VehicleGodModeVisibilityAndStickToGroundApplyEachFrame()
+        public void VehicleGodModeVisibilityAndStickToGroundApplyEachFrame()
         {
             var game = OpenVehicleOptions();
             var car = CreatePreset(game, 1);
@@ -203,7 +203,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T8_GarageSetsPlateTextAndWindowTint()
+        public void GarageSetsPlateTextAndWindowTint()
         {
             var game = OpenVehicleOptions();
             var car = CreatePreset(game, 1);
@@ -228,7 +228,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T8_GarageRowsAreDisabledOnFoot()
+        public void GarageRowsAreDisabledOnFoot()
         {
             var game = OpenVehicleOptions();
             game.Select("Vehicle Garage");
@@ -239,7 +239,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T9_UpgradesOfferWhatTheVehicleHas()
+        public void UpgradesOfferWhatTheVehicleHas()
         {
             var game = OpenVehicleOptions();
             var car = CreatePreset(game, 1);
@@ -266,7 +266,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T10_BodyGuardsCreatePresetPedAndGiveItAWeapon()
+        public void BodyGuardsCreatePresetPedAndGiveItAWeapon()
         {
             var game = OpenBodyGuards();
             game.Press("NumPad6");
@@ -296,7 +296,7 @@ namespace ValvoDor.Tests
         }
 
         [Fact]
-        public void T10_NoMoreThanFiftyGuards()
+        public void NoMoreThanFiftyGuards()
         {
             var game = OpenBodyGuards();
             game.GoTo("Create Ped");

@@ -1,6 +1,6 @@
 // Stand-in for the game: a small in-memory world (models, entities, the player, the camera, the
 // screen) that answers the natives the mod calls. It is not the game; it keeps just the state the
-// mod's jobs read and write.
+// mod reads and writes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -300,7 +300,7 @@ namespace ScriptHost
         }
 
         /// <summary>
-        /// Answers one native call. Natives with no effect on what the jobs show (sounds, HUD
+        /// Answers one native call. Natives with no effect on what the mod shows (sounds, HUD
         /// hiding, control disabling, text styling, the unnamed hashes) do nothing.
         /// </summary>
         public object Invoke(Hash hash, InputArgument[] a)
