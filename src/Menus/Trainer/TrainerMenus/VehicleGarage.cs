@@ -240,8 +240,8 @@ namespace ValvoDor.Menus.Trainer.TrainerMenus
                 // The toggle flips whatever the game currently reports, so selecting twice
                 // restores the original state. Vehicle is 0 when the player is on foot, but the
                 // row is disabled in that case by UpdateThis.
-                bool HasPerformanceMod = Function.Call<bool>(Hash.IS_TOGGLE_MOD_ON, Vehicle, _entry.IntTag);
-                Function.Call(Hash.TOGGLE_VEHICLE_MOD, Vehicle, _entry.IntTag, !HasPerformanceMod);
+                bool ToggleModOn = Function.Call<bool>(Hash.IS_TOGGLE_MOD_ON, Vehicle, _entry.IntTag);
+                Function.Call(Hash.TOGGLE_VEHICLE_MOD, Vehicle, _entry.IntTag, !ToggleModOn);
             }
 
             public void VehicleUpgrades_UpGradeScroll_Scroll(MenuEntryScroller _entry)
